@@ -1,0 +1,9 @@
+namespace IxdaVik.lanbeZa.Printer.Contract
+{
+    public interface IDevice
+    {
+        string DeviceName();
+
+        string GetVersion();
+    }
+}
