@@ -6,4 +6,8 @@ namespace IxdaVik.lanbeZa.Printer.Pages
     {
         TViewModel ViewModel { get; set; }
     }
+
+    public interface IView
+    {
+    }
 }
