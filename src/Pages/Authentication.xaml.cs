@@ -27,12 +27,12 @@ namespace IxdaVik.lanbeZa.Printer.Pages
 
         #region Event handlers            
         /// <summary>
-        /// Returning true consumes the back press, so back navigation is blocked while the user is
-        /// valid and allowed otherwise.
+        /// Returning true consumes the back press, so back navigation is blocked while nobody is
+        /// signed in and allowed otherwise.
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
-            return ApplicationContext.Instance.User.Valid;
+            return !ApplicationContext.Instance.User.Valid;
         }
 
         protected override void OnAppearing()
