@@ -157,9 +157,9 @@ namespace IxdaVik.lanbeZa.Printer.Receipt
                 var scale = percentSizeCells.Sum(el => el.Width);
 
                 for (int i = 0; i < percentSizeCells.Count; i++)
-                    percentSizes[i] = (int)(lineChars / scale * percentSizeCells[i].Width);
+                    percentSizes[i] = (int)(remainder / scale * percentSizeCells[i].Width);
 
-                while (percentSizes.Sum() != lineChars)
+                while (percentSizes.Sum() != remainder)
                     percentSizes[0]++;
             }
             else if (autoResizable)
@@ -178,7 +178,7 @@ namespace IxdaVik.lanbeZa.Printer.Receipt
                 // When the text overflows the line or there are more than three auto cells, the
                 // else branch runs. Each cell is grown alone until its padding, text and the
                 // absolute widths reach lineChars.
-                if (remainder - calcOccupiedSpace > 0 && autoSizeCells.Count <= 2)
+                if (remainder - calcOccupiedSpace > 0 && autoSizeCells.Count <= 3)
                     while ((autoSizes.Sum() + calcOccupiedSpace + absoluteTotal) < lineChars)
                         autoSizes[0]++;
                 else
@@ -206,7 +206,7 @@ namespace IxdaVik.lanbeZa.Printer.Receipt
                 switch (cell.SizeType)
                 {
                     case SizeType.Absolute:
-                        converted += SetAlignment(cell.Text, cell.Alignment, (int)cell.Width, cell.BlankChar);
+                        converted += SetAlignment(cell.Text, cell.Alignment, (int)Math.Ceiling(cell.Width), cell.BlankChar);
                         break;
                     case SizeType.Percent:
                         converted += SetAlignment(cell.Text, cell.Alignment, percentSizes[ct], cell.BlankChar);
@@ -235,12 +235,16 @@ namespace IxdaVik.lanbeZa.Printer.Receipt
         {
             var result = string.Empty;
             var length = Encoding.GetEncoding("ks_c_5601-1987").GetBytes(text).Length;
+            // Text wider than the cell's columns (halved for double-wide formats) is cut to them.
+            var columns = GetTotalWidth(width, string.Empty, StringFormat);
+            if (length > columns)
+            {
+                text = Truncate(text, columns);
+                length = columns;
+            }
             // From here width is counted in characters rather than columns, because PadLeft and
             // PadRight count characters.
             width = GetTotalWidth(width, text, StringFormat);
-
-            if (length > width)
-                result = Truncate(text, width);
 
             switch (contentAlignment)
             {
@@ -250,10 +254,10 @@ namespace IxdaVik.lanbeZa.Printer.Receipt
 
                 case ContentAlignment.Center:
                     // Equal padding goes on each side. When the leftover is odd, the extra column
-                    // is dropped rather than placed on one side.
+                    // goes on the right.
                     var diff = (width - length) / 2;
                     var criteria = diff + length;
-                    result = text.PadLeft(criteria, blankChar).PadRight(criteria + diff, blankChar);
+                    result = text.PadLeft(criteria, blankChar).PadRight(width, blankChar);
                     break;
 
                 case ContentAlignment.Right:
