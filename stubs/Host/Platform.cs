@@ -22,7 +22,7 @@ namespace Host
 
         static readonly List<Timer> timers = new List<Timer>();
 
-        public static Page Shown { get; private set; }
+        static Page shown;
 
         public static void Init()
         {
@@ -55,17 +55,17 @@ namespace Host
         /// <summary>
         /// The entries, buttons and lists of the shown page, numbered from 1 as written out.
         /// </summary>
-        public static List<Element> Controls() =>
-            ((IElementController)Shown).Descendants().Where(e => e is Entry || e is Button || e is ListView).ToList();
+        static List<Element> Controls() =>
+            ((IElementController)shown).Descendants().Where(e => e is Entry || e is Button || e is ListView).ToList();
 
         // What a platform's renderer does for a page: until then the page holds back its alerts.
         static void Render(Page page) =>
             typeof(VisualElement).GetProperty("IsPlatformEnabled").SetValue(page, true);
 
-        public static void Show(Page page)
+        static void Show(Page page)
         {
             Render(page);
-            Shown = page;
+            shown = page;
             Console.WriteLine($"Shown: {page.GetType().Name}");
             var controls = Controls();
             for (int i = 0; i < controls.Count; i++)
@@ -100,7 +100,7 @@ namespace Host
                 else if (control is Button button)
                     ((IButtonController)button).SendClicked();
                 else
-                    Show(Shown);
+                    Show(shown);
             }
         }
 
