@@ -42,6 +42,11 @@ namespace IxdaVik.lanbeZa.Printer.Tests
             // An odd leftover puts the extra column on the right of a centred cell.
             Assert.Equal("    abc     " + Environment.NewLine, Line.CreateTextSingleLine("abc").ToPrint(12));
 
+            // A centred Hangul text cut to its width keeps to it.
+            Assert.Equal("김치x       " + Environment.NewLine, LineOf(
+                new Cell { SizeType = SizeType.Absolute, Width = 4, Value = "김치찌개", Alignment = ContentAlignment.Center },
+                new Cell { Value = "x" }).ToPrint(12));
+
             // Three auto cells that fit stay on one line.
             Assert.Equal("Bulgogi     2  9,000" + Environment.NewLine, LineOf(
                 new Cell { Value = "Bulgogi" },

@@ -238,10 +238,7 @@ namespace IxdaVik.lanbeZa.Printer.Receipt
             // Text wider than the cell's columns (halved for double-wide formats) is cut to them.
             var columns = GetTotalWidth(width, string.Empty, StringFormat);
             if (length > columns)
-            {
                 text = Truncate(text, columns);
-                length = columns;
-            }
             // From here width is counted in characters rather than columns, because PadLeft and
             // PadRight count characters.
             width = GetTotalWidth(width, text, StringFormat);
@@ -253,10 +250,10 @@ namespace IxdaVik.lanbeZa.Printer.Receipt
                     break;
 
                 case ContentAlignment.Center:
-                    // Equal padding goes on each side. When the leftover is odd, the extra column
-                    // goes on the right.
-                    var diff = (width - length) / 2;
-                    var criteria = diff + length;
+                    // Equal padding goes on each side, counted in characters as width is. When the
+                    // leftover is odd, the extra column goes on the right.
+                    var diff = (width - text.Length) / 2;
+                    var criteria = diff + text.Length;
                     result = text.PadLeft(criteria, blankChar).PadRight(width, blankChar);
                     break;
 
