@@ -105,7 +105,8 @@ namespace IxdaVik.lanbeZa.Printer.Tests
                 Until(() => app.MainPage.Navigation.ModalStack.Count == 0);
                 Assert.True(ApplicationContext.Instance.User.Valid);
                 var saved = new User();
-                Assert.Equal(("test-store", "owner", "right"), (saved.StoreUrl, saved.UserId, saved.Password));
+                Assert.Equal(("test-store", "owner", string.Empty), (saved.StoreUrl, saved.UserId, saved.Password));
+                Assert.DoesNotContain("right", File.ReadAllText(Environment.GetEnvironmentVariable("PLUGIN_SETTINGS_FILE")));
                 Until(() => store.Output.Contains("Printer info from test-store"));
             }
         }

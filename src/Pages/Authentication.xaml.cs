@@ -39,11 +39,11 @@ namespace IxdaVik.lanbeZa.Printer.Pages
         {
             base.OnAppearing();
 
-            // Auto-login runs only when all three saved fields are non-empty; the login command is
-            // invoked as if the button were tapped.
+            // Auto-login runs only when all three saved fields are non-empty, the password saved as
+            // its hash; the login command is invoked as if the button were tapped.
             if (ApplicationContext.Instance.User.StoreUrl.Length > 0 &&
                ApplicationContext.Instance.User.UserId.Length > 0 &&
-               ApplicationContext.Instance.User.Password.Length > 0)
+               (ApplicationContext.Instance.User.Password.Length > 0 || ApplicationContext.Instance.User.SavedSecuredPassword.Length > 0))
             {
                 ((AuthenticationViewModel)BindingContext).LoginCommand.Execute(null);
             }
