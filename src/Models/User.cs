@@ -68,11 +68,13 @@ namespace IxdaVik.lanbeZa.Printer.Models
                     return SavedSecuredPassword;
 
                 string value = "YOUR_SECURITY_SALT" + Password;
-                var hash = new SHA1CryptoServiceProvider();
-                var encoder = new UTF8Encoding();
-                byte[] bytes = hash.ComputeHash(encoder.GetBytes(value));
-                string result = BitConverter.ToString(bytes);
-                return result.Replace("-", "").ToLower();
+                using (var hash = new SHA1CryptoServiceProvider())
+                {
+                    var encoder = new UTF8Encoding();
+                    byte[] bytes = hash.ComputeHash(encoder.GetBytes(value));
+                    string result = BitConverter.ToString(bytes);
+                    return result.Replace("-", "").ToLower();
+                }
             }
         }
     }
