@@ -1,12 +1,18 @@
-namespace IxdaVik.lanbeZa.Printer.Pages {
-	[global::Xamarin.Forms.Xaml.XamlCompilationAttribute (global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-	public partial class PrinterSetting : PageBase<IxdaVik.lanbeZa.Printer.ViewModels.PrinterSettingViewModel> {
-		public PrinterSetting ()
-		{
-			// Hides the navigation bar before the XAML loads; this page supplies its own Cancel
-			// and Save buttons.
-			Xamarin.Forms.NavigationPage.SetHasNavigationBar (this, false);
-			InitializeComponent ();
-		}
-	}
+using IxdaVik.lanbeZa.Printer.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace IxdaVik.lanbeZa.Printer.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PrinterSetting : PageBase<PrinterSettingViewModel>
+    {
+        public PrinterSetting()
+        {
+            // Hides the navigation bar before the XAML loads; this page supplies its own Cancel
+            // and Save buttons.
+            NavigationPage.SetHasNavigationBar(this, false);
+            InitializeComponent();
+        }
+    }
 }
