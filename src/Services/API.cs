@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using System.Threading.Tasks;
 using RestSharp;
 using Xamarin.Forms;
@@ -90,7 +89,6 @@ namespace IxdaVik.lanbeZa.Printer.Services
         {
             string requestUrl = "/services/setPrinterInfo/";
             var request = new RestRequest(requestUrl, Method.POST);
-            var cancellationTokenSource = new CancellationTokenSource();
 
             request.AddParameter("store_url", ApplicationContext.Instance.User.StoreUrl);
             request.AddParameter("user_id", ApplicationContext.Instance.User.UserId);
@@ -98,14 +96,14 @@ namespace IxdaVik.lanbeZa.Printer.Services
             request.AddParameter("machine", DeviceName);
             request.AddParameter("version", Version);
 
-            await RestClient.ExecuteTaskAsync(request, cancellationTokenSource.Token);
+            await RestClient.ExecuteTaskAsync(request);
         }
 
         public static async Task SetPrintData(int id, PrintState status)
         {
             // The status is sent as its integer value. The IP segment is empty when the host has
             // no IPv4 address.
-            string requestUrl = $"/services/setPrintData/{id}/{((int) status).ToString()}/{GetLocalIp()}/{DeviceName}/{Version}";
+            string requestUrl = $"/services/setPrintData/{id}/{(int)status}/{GetLocalIp()}/{DeviceName}/{Version}";
 
             await ExecuteAsync(requestUrl);
         }
@@ -127,13 +125,12 @@ namespace IxdaVik.lanbeZa.Printer.Services
         static async Task<PrintState> ExecuteAsync(string resource, Action<JObject> action = null)
         {
             var request = new RestRequest(resource, Method.POST);
-            var cancellationTokenSource = new CancellationTokenSource();
 
             request.AddParameter("store_url", ApplicationContext.Instance.User.StoreUrl);
             request.AddParameter("user_id", ApplicationContext.Instance.User.UserId);
             request.AddParameter("user_pw", ApplicationContext.Instance.User.SecuredPassword);
 
-            var response = await RestClient.ExecuteTaskAsync(request, cancellationTokenSource.Token);
+            var response = await RestClient.ExecuteTaskAsync(request);
             if (response.StatusCode != HttpStatusCode.OK)
                 return PrintState.ConnectionFail;
             // Content that isn't JSON, or lacks "result", throws here instead of mapping to a
@@ -152,13 +149,12 @@ namespace IxdaVik.lanbeZa.Printer.Services
         private static async Task<T> Execute<T>(string resource, Func<JObject, T> action = null)
         {
             var request = new RestRequest(resource, Method.POST);
-            var cancellationTokenSource = new CancellationTokenSource();
 
             request.AddParameter("store_url", ApplicationContext.Instance.User.StoreUrl);
             request.AddParameter("user_id", ApplicationContext.Instance.User.UserId);
             request.AddParameter("user_pw", ApplicationContext.Instance.User.SecuredPassword);
 
-            var response = await RestClient.ExecuteTaskAsync(request, cancellationTokenSource.Token);
+            var response = await RestClient.ExecuteTaskAsync(request);
             // For reference types this is null. Network, HTTP and result failures all look the
             // same to the caller.
             if (response.StatusCode != HttpStatusCode.OK)
