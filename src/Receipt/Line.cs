@@ -29,11 +29,10 @@ namespace IxdaVik.lanbeZa.Printer.Receipt
         /// </summary>
         public static Line CashDraw()
         {
-            var line = new Line()
+            return new Line()
             {
                 LineFormat = LineFormat.CashDraw
             };
-            return line;
         }
         /// <summary>
         /// 단일라인 생성
@@ -123,11 +122,10 @@ namespace IxdaVik.lanbeZa.Printer.Receipt
         /// </summary>
         public static Line Cut()
         {
-            var line = new Line()
+            return new Line()
             {
                 LineFormat = LineFormat.Cut
             };
-            return line;
         }
         /// <summary>
         /// 출력 라인 
@@ -220,9 +218,7 @@ namespace IxdaVik.lanbeZa.Printer.Receipt
                 }
             }
 
-            var result = converted + Environment.NewLine;
-            return result;
-
+            return converted + Environment.NewLine;
         }
         /// <summary>
         /// 자리 정렬
