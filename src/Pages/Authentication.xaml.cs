@@ -45,7 +45,7 @@ namespace IxdaVik.lanbeZa.Printer.Pages
                ApplicationContext.Instance.User.UserId.Length > 0 &&
                (ApplicationContext.Instance.User.Password.Length > 0 || ApplicationContext.Instance.User.SavedSecuredPassword.Length > 0))
             {
-                ((AuthenticationViewModel)BindingContext).LoginCommand.Execute(null);
+                ViewModel.LoginCommand.Execute(null);
             }
         }
         #endregion
